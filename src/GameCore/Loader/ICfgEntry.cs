@@ -1,0 +1,10 @@
+using System.Xml.Linq;
+namespace GameCore.Loader {
+	public interface ICfgEntry
+	{
+		/// <summary>
+		/// Returns whether the element was accepted.
+		/// </summary>
+		bool Load(XElement element);
+	}
+}
