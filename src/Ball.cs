@@ -455,6 +455,9 @@ public class Ball : MonoBehaviour
 
     private void PlayAccelerateSound(string sound)
     {
+        AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound(sound);
+        accelerateAudioSource.clip = clip;
+        accelerateAudioSource.Play();
     }
 
     private void StopAccelerateSound()

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base for UI windows. WindowsManger calls OnShow when a window is first created and OnHide when
-/// hiding it.
+/// Base for UI windows. WindowsManger calls OnShow each time it shows a hidden or new window and
+/// OnHide when hiding it.
 /// </summary>
 public abstract class BaseWindow : MonoBehaviour {
 

@@ -67,8 +67,7 @@ public class LobbyWindow : BaseWindow {
 		base.OnHide();
 
 		UIEventListener.Get (moveTrigger).onDrag -= this.OnDrag;
-		// This removes OnClick from moveTrigger, while OnShow added it to coverBg.
-		UIEventListener.Get (moveTrigger).onClick -= this.OnClick;
+		UIEventListener.Get (coverBg).onClick -= this.OnClick;
 		model.gameOverDelegate -= this.OnGameOver;
 		model.scoreDelegate -= this.OnScoreChange;
 		model.afterScoreAniDelegate -= this.AfterScoreChange;
@@ -90,11 +89,9 @@ public class LobbyWindow : BaseWindow {
 		// Model state is reset before StartGame reloads the level below.
 		model.Reset ();
 		if (win) {
-			// When currentLevel has reached the level count, it is set to Count - 1, so a run past
-			// the last level replays the second-to-last value. For example, with 10 levels, level
-			// 10 becomes 9.
+			// OnGameOver keeps currentLevel at the last level, so on the last level both labels
+			// show it.
 			if (model.currentLevel == SingleInstance<LevelXml>.Instance.levels.Count) {
-				model.currentLevel = SingleInstance<LevelXml>.Instance.levels.Count - 1;
 				nextLevel.text = model.currentLevel.ToString();
 			} else {
 				nextLevel.text = (model.currentLevel + 1).ToString();
@@ -150,8 +147,8 @@ public class LobbyWindow : BaseWindow {
 	}
 
 	/// <summary>
-	/// Shows the game-over panel. A win advances currentLevel here, once, so OnRestart must not
-	/// increment it again.
+	/// Shows the game-over panel. A win below the last level advances currentLevel here, once, so
+	/// OnRestart must not increment it again.
 	/// </summary>
 	void OnGameOver(bool win) {
 		sound.Stop ();
@@ -174,7 +171,9 @@ public class LobbyWindow : BaseWindow {
 			}
 			diedBall.GetComponent<Animator> ().Play ("die", 0, 0);
 		}  else {
-			model.currentLevel++;
+			if (model.currentLevel < SingleInstance<LevelXml>.Instance.levels.Count) {
+				model.currentLevel++;
+			}
 			gameOverTips.text = "下一关";
 			revival.SetActive (false);
 			nextLevelBack.SetActive (true);

@@ -98,7 +98,7 @@ public class ResourceManager : SingleInstance<ResourceManager> {
     {
         if (dicObj.ContainsKey(res) && dicObj[res] != null)
         {
-            Destroy(dicObj[res]);
+            GameObject.Destroy(dicObj[res]);
             dicObj.Remove(res);
         }
     }

@@ -50,6 +50,7 @@ public class Tower : MonoBehaviour
         model.startGameDelegate += OnStartGame;
         model.ballFallingDelegate += OnFalling;
         model.breakdownDelegate += OnBreakdown;
+        model.createLevelDelegate += CreateLevel;
     }
 
     public void Reset()

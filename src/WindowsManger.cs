@@ -25,10 +25,15 @@ public class WindowsManger : SingleInstance<WindowsManger>, Life {
 
 
 	public void Show(string name) {
-		// A cached window is only reactivated, and OnShow is not called again, so per-show setup
-		// runs only on first creation.
+		// A cached window that Hide hid is reactivated and gets OnShow again; a shown one is left.
 		if (dicWindow.ContainsKey (name) && dicWindow [name] != null) {
-			dicWindow [name].SetActive (true);
+			if (!dicWindow [name].activeSelf) {
+				dicWindow [name].SetActive (true);
+				BaseWindow hidden = dicWindow [name].GetComponent<BaseWindow> ();
+				if (hidden != null) {
+					hidden.OnShow ();
+				}
+			}
 			return;
 		}
 		GameObject go = SingleInstance<ResourceManager>.Instance.InstanceObj (name);
