@@ -49,11 +49,8 @@ public class UICamera : MonoBehaviour
 
 public class UIEventListener : MonoBehaviour
 {
-    public delegate void VoidDelegate(GameObject go);
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
-
-    public VoidDelegate onClick;
-    public VectorDelegate onDrag;
+    public Action<GameObject> onClick;
+    public Action<GameObject, Vector2> onDrag;
 
     /// <summary>The listener on that object, added if none.</summary>
     public static UIEventListener Get(GameObject go)
@@ -86,7 +83,7 @@ public static class NGUITools
 }
 
 /// <summary>Animates from from to to over duration seconds as the frames run.</summary>
-public abstract class UITweener : MonoBehaviour
+public abstract class TweenBase : MonoBehaviour
 {
     public float duration = 1f;
     private float factor = 1f;
@@ -114,7 +111,7 @@ public abstract class UITweener : MonoBehaviour
     protected abstract void Apply(float t);
 }
 
-public class TweenAlpha : UITweener
+public class TweenAlpha : TweenBase
 {
     public float from = 1f;
     public float to = 1f;
@@ -129,7 +126,7 @@ public class TweenAlpha : UITweener
     }
 }
 
-public class TweenPosition : UITweener
+public class TweenPosition : TweenBase
 {
     public Vector3 from;
     public Vector3 to;
@@ -140,7 +137,7 @@ public class TweenPosition : UITweener
     }
 }
 
-public class TweenScale : UITweener
+public class TweenScale : TweenBase
 {
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;

@@ -73,7 +73,7 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 Collider collider = go.GetComponent<Collider>();
-                if (collider != null && collider.enabled && go.tag == tag && go.activeInHierarchy && !pendingDestroy.Contains(go))
+                if (collider != null && collider.enabled && go.tag == tag && go.activeInHierarchy)
                 {
                     found.Add(collider);
                 }

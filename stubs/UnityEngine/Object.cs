@@ -118,11 +118,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        public readonly Type type;
 
-        public RequireComponent(Type requiredComponent)
+        public RequireComponent(Type type)
         {
-            m_Type0 = requiredComponent;
+            this.type = type;
         }
     }
 
@@ -206,11 +206,11 @@ namespace UnityEngine
                 bool present = false;
                 foreach (Component component in components)
                 {
-                    present |= require.m_Type0.IsInstanceOfType(component) && !component.destroyed;
+                    present |= require.type.IsInstanceOfType(component) && !component.destroyed;
                 }
                 if (!present)
                 {
-                    AddComponent(require.m_Type0);
+                    AddComponent(require.type);
                 }
             }
             return Attach(type);
@@ -316,7 +316,6 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
-            set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
 
         public int childCount { get { return children.Count; } }

@@ -17,11 +17,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            Console.WriteLine(message);
-        }
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine(message);
@@ -41,7 +36,6 @@ namespace UnityEngine
     public class WWW
     {
         public readonly string text = string.Empty;
-        public readonly string error;
 
         public WWW(string url)
         {
@@ -50,9 +44,8 @@ namespace UnityEngine
             {
                 text = File.ReadAllText(path);
             }
-            catch (IOException e)
+            catch (IOException)
             {
-                error = e.Message;
             }
         }
 
@@ -151,9 +144,8 @@ namespace UnityEngine
 
     public enum EventType
     {
-        MouseDown = 0,
-        MouseUp = 1,
-        MouseDrag = 3
+        MouseDown,
+        MouseDrag
     }
 
     public class Event
