@@ -75,7 +75,7 @@ public class LobbyWindow : BaseWindow {
 
 	/// <summary>
 	/// Restarts after game over. After a win OnGameOver has already advanced currentLevel, so this
-	/// starts the next level; after a loss it replays the same one.
+	/// starts the next level (the last one again after winning it); after a loss the same one.
 	/// </summary>
 	public void OnRestart() {
 		nextLevelBack.SetActive (false);
