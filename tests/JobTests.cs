@@ -48,19 +48,25 @@ public class JobTests
     }
 
     [Fact]
-    public void RadishBoostsTheBallThroughTheNextFloorItLandsOn()
+    public void RadishBoostsThroughEightFloorsWithAGrowingMultiplier()
     {
         var s = Status(NewPrefs(), "tap", "hit accelerate", "hit safe", "hit accelerate");
         Assert.Equal("radish", s[2]["sound"]);
         Assert.Equal(("9", "1"), (s[3]["floors"], s[3]["score"]));
         Assert.Equal(s[3], s[4]);
+        var boost = Status(NewPrefs(), "tap", "hit accelerate", "run 40", "run 200");
+        Assert.Equal(("8", "5"), (boost[3]["floors"], boost[3]["score"]));
+        Assert.Equal(("0", "53"), (boost[4]["floors"], boost[4]["score"]));
     }
 
     [Fact]
-    public void DangerLosesTheRunAndOffersARevive()
+    public void DangerLosesTheRunAndOffersAReviveUnlessChainedOrBoosted()
     {
         var s = Status(NewPrefs(), "tap", "run 40", "hit danger")[3];
         Assert.Equal(("on", "重新开始", "on", "最佳:3", "已完成:20%"), (s["gameover"], s["tips"], s["revival"], s["best"], s["completed"]));
+        var chained = Status(NewPrefs(), "tap", "run 60", "hit danger")[3];
+        var boosted = Status(NewPrefs(), "tap", "hit accelerate", "hit danger")[3];
+        Assert.Equal(("off", "6", "off", "9"), (chained["gameover"], chained["floors"], boosted["gameover"], boosted["floors"]));
     }
 
     [Fact]
