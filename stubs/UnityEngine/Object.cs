@@ -170,14 +170,8 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (Component component in components)
-            {
-                if (component is T found && !component.destroyed)
-                {
-                    return found;
-                }
-            }
-            return default(T);
+            T[] found = GetComponents<T>();
+            return found.Length > 0 ? found[0] : default(T);
         }
 
         public T[] GetComponents<T>()
