@@ -101,6 +101,7 @@ public class DataModel : SingleInstance<DataModel>, Life
         this.accelerateFloor = 0;
         this.revival = 1;
         this.floorScore = 0;
+        this.breakFloorName = string.Empty;
         // Total score is kept across a won level and cleared otherwise, so wins add up across
         // consecutive levels.
         if (!win)

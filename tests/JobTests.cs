@@ -85,6 +85,14 @@ public class JobTests
     }
 
     [Fact]
+    public void ARestartedLevelBouncesOnTheFloorNamedLikeTheOneThatBrokeLastRound()
+    {
+        var s = Status(NewPrefs(), "tap", "run 22", "hit danger", "restart", "run 5", "hit safe", "run 3");
+        Assert.Equal("normalcollider", s[6]["sound"]);
+        Assert.True(s[7].Number("ball") > s[6].Number("ball"));
+    }
+
+    [Fact]
     public void ReviveShowsTheAdAndGoesOnWithTheSameTowerAndScore()
     {
         var lines = Lines(NewPrefs(), "tap", "run 40", "hit danger", "revive", "run 1");
