@@ -51,7 +51,7 @@ public class AdManager : SingleInstance<AdManager>
         this.mainActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
         if (this.javaAdManager == null || mainActivity == null)
         {
-            this.javaAdManager.Call("Init", this.mainActivity, AdManager.debugOpen, APP_ID, APP_KEY, APP_TOKEN, AD_ID);
+            this.Init();
         }
         else
         {

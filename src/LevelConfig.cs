@@ -39,6 +39,6 @@ public class LevelConfig {
 		this.modelListId = element.GetAttribute ("modelListId");
 		this.itemNumLimit = Convert.ToInt32 (element.GetAttribute ("itemNumLimit"));
 		// Stored as a percentage truncated toward zero; for example, 0.257 becomes 25.
-		this.temRate = (int)(Convert.ToDouble(element.GetAttribute ("temRate")) * 100);
+		this.temRate = (int)((decimal)Convert.ToDouble(element.GetAttribute ("temRate")) * 100);
 	}
 }
