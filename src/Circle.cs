@@ -19,7 +19,7 @@ public class Circle : MonoBehaviour
     private int Arc = 30;
     private int StartArc = 10;
 
-    private int outterRadius = 1;
+    private int outerRadius = 1;
     private int Height = 5;
 
     void Start()
@@ -48,13 +48,13 @@ public class Circle : MonoBehaviour
             // Integer division: with Arc 30 and pieces 8, idx 1 gives 30/8 = 3 plus 10, so edges
             // sit at whole degrees from 10 to 40.
             i = idx * Arc / pieces + StartArc;
-            vertices[idx * 4].x = outterRadius * Mathf.Sin(i * Mathf.PI / 180f);
-            vertices[idx * 4].z = outterRadius * Mathf.Cos(i * Mathf.PI / 180f);
+            vertices[idx * 4].x = outerRadius * Mathf.Sin(i * Mathf.PI / 180f);
+            vertices[idx * 4].z = outerRadius * Mathf.Cos(i * Mathf.PI / 180f);
             // Height/2 is integer division, so 5 gives ±2, not ±2.5.
             vertices[idx * 4].y = -Height / 2;
 
-            vertices[idx * 4 + 1].x = outterRadius * Mathf.Sin(i * Mathf.PI / 180f);
-            vertices[idx * 4 + 1].z = outterRadius * Mathf.Cos(i * Mathf.PI / 180f);
+            vertices[idx * 4 + 1].x = outerRadius * Mathf.Sin(i * Mathf.PI / 180f);
+            vertices[idx * 4 + 1].z = outerRadius * Mathf.Cos(i * Mathf.PI / 180f);
             vertices[idx * 4 + 1].y = Height / 2;
 
             vertices[idx * 4 + 2].x = innerRadius * Mathf.Sin(i * Mathf.PI / 180f);

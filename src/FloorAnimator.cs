@@ -94,14 +94,14 @@ public class FloorAnimator : MonoBehaviour
             // A short-lived object under Scene/Temp plays the break sound, so the sound is not
             // tied to this floor, which is destroyed a moment later.
             GameObject go = GameObject.Find("Scene/Temp");
-            GameObject agree = new GameObject();
-            agree.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
-            agree.AddComponent<DestroySelf>();
-            agree.transform.parent = go.transform;
-            AudioSource ad = agree.gameObject.AddComponent<AudioSource>();
+            GameObject soundGo = new GameObject();
+            soundGo.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
+            soundGo.AddComponent<DestroySelf>();
+            soundGo.transform.parent = go.transform;
+            AudioSource source = soundGo.AddComponent<AudioSource>();
             AudioClip clip = SingleInstance<ResourceManager>.Instance.LoadSound("break");
-            ad.clip = clip;
-            ad.Play();
+            source.clip = clip;
+            source.Play();
         }
 
         Transform tran = transform.Find("luobo");

@@ -59,11 +59,11 @@ public class LevelXml : SingleInstance<LevelXml> ,IXml {
 		if (!string.IsNullOrEmpty(www.text)) {
 			var xDoc = XDocument.Parse(www.text);
 			var eRoot = xDoc.Elements("configs");
-			var level = eRoot.Elements("config");
-			foreach(var lv in level) {
-				SpecialLevelConfig lvConfig = new SpecialLevelConfig ();
-				lvConfig.Load (lv);
-				lvs.Add (lvConfig);
+			var configs = eRoot.Elements("config");
+			foreach(var cfg in configs) {
+				SpecialLevelConfig config = new SpecialLevelConfig ();
+				config.Load (cfg);
+				lvs.Add (config);
 			}
 		}
 		return lvs;

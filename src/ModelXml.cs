@@ -24,12 +24,12 @@ public class ModelXml : SingleInstance<ModelXml> ,IXml {
 		if (!string.IsNullOrEmpty(www.text)) {
 			var xDoc = XDocument.Parse(www.text);
 			var eRoot = xDoc.Elements("models");
-			var level = eRoot.Elements("model");
-			foreach(var lv in level) {
-				ModelConfig lvConfig = new ModelConfig ();
-				lvConfig.Load(lv);
+			var models = eRoot.Elements("model");
+			foreach(var m in models) {
+				ModelConfig modelConfig = new ModelConfig ();
+				modelConfig.Load(m);
 				// A later model with the same id replaces the earlier one.
-				dicModels [lvConfig.id] = lvConfig;
+				dicModels [modelConfig.id] = modelConfig;
 			}
 		}
 	}

@@ -9,7 +9,7 @@ public class SelfRotation : MonoBehaviour
     private float currentRotationAngel = 0f;
     public float maxRotationAngel = 60f;
     private float rotationSpeed = 0.8f;
-    private float isClockwise = 1f;
+    private float direction = 1f;
 
     void Start()
     {
@@ -24,16 +24,16 @@ public class SelfRotation : MonoBehaviour
 
         // The direction flips only after the bound is reached or passed, so the angle can
         // overshoot by up to one step.
-        if (this.currentRotationAngel >= this.maxRotationAngel && this.isClockwise == 1f)
+        if (this.currentRotationAngel >= this.maxRotationAngel && this.direction == 1f)
         {
-            this.isClockwise = -1f;
+            this.direction = -1f;
         }
-        else if (this.currentRotationAngel <= 0f && this.isClockwise == -1f)
+        else if (this.currentRotationAngel <= 0f && this.direction == -1f)
         {
-            this.isClockwise = 1f;
+            this.direction = 1f;
         }
 
-        this.gameObject.transform.Rotate(new Vector3(0, this.rotationSpeed * this.isClockwise, 0));
-        this.currentRotationAngel += this.rotationSpeed * this.isClockwise;
+        this.gameObject.transform.Rotate(new Vector3(0, this.rotationSpeed * this.direction, 0));
+        this.currentRotationAngel += this.rotationSpeed * this.direction;
     }
 }

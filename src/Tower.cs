@@ -188,10 +188,10 @@ public class Tower : MonoBehaviour
         List<string> modelIdList = new List<string>();
         List<float> angleList = new List<float>();
 
-        foreach (var npc in levelConfig.specialLevels)
+        foreach (var special in levelConfig.specialLevels)
         {
-            modelIdList.Add(npc.modelId);
-            angleList.Add(npc.angle);
+            modelIdList.Add(special.modelId);
+            angleList.Add(special.angle);
         }
 
         int productNum = 0;
