@@ -60,7 +60,7 @@ public class Ball : MonoBehaviour
         fallingEffect.SetActive(true);
         accelerateEffect.SetActive(false);
         currentSpeed = new Vector3(0.0f, InitSpeedValue, 0.0f);
-        trans.localPosition = new Vector3(BALL_X_BOUNDS, 8.3f, -27.85f);
+        trans.localPosition = new Vector3(BALL_X_BOUNDS, Define.BALL_BORN_Y, Define.BALL_BORN_Z);
         transform.gameObject.GetComponent<CapsuleCollider>().enabled = true;
         transform.gameObject.GetComponent<Rigidbody>().isKinematic = false;
     }
@@ -75,7 +75,7 @@ public class Ball : MonoBehaviour
         win = false;
         // A revived ball starts with breakCount 3, so its first danger hit counts as safe and its
         // first landing breaks a floor.
-        model.breakCount = 3;
+        model.breakCount = Define.BREAK_COUNT;
         gameOver = false;
         accelerateCount = 0;
         fallingEffect.SetActive(true);
@@ -83,7 +83,7 @@ public class Ball : MonoBehaviour
         // Revival starts at the acceleration step rather than InitSpeedValue and from a higher
         // point than Reset.
         currentSpeed = new Vector3(0.0f, speedAccValue, 0.0f);
-        trans.localPosition = new Vector3(BALL_X_BOUNDS, 10.0f, -27.85f);
+        trans.localPosition = new Vector3(BALL_X_BOUNDS, 10.0f, Define.BALL_BORN_Z);
         transform.gameObject.GetComponent<CapsuleCollider>().enabled = true;
         transform.gameObject.GetComponent<Rigidbody>().isKinematic = false;
     }
@@ -257,7 +257,7 @@ public class Ball : MonoBehaviour
         else if (collision.collider.tag == "danger")
         {
             // Danger parts act as safe while boosted or after three or more straight breaks.
-            if (model.haveAccelerateBuff || model.breakCount >= 3)
+            if (model.haveAccelerateBuff || model.breakCount >= Define.BREAK_COUNT)
             {
                 SafeCollider(collision);
             }
@@ -294,7 +294,7 @@ public class Ball : MonoBehaviour
 
             // While boosted the ball passes through floors without bouncing, up to eight of them,
             // then bounces and the boost ends.
-            if (model.accelerateFloor < 8)
+            if (model.accelerateFloor < Define.ACCELERATE_FLOOR)
             {
                 string name = collision.collider.gameObject.transform.parent.parent.name;
                 if (model.breakFloorName != name)
@@ -349,7 +349,7 @@ public class Ball : MonoBehaviour
             markEffect.Play();
 
             // Three or more straight breaks smash the landed floor instead of just bouncing.
-            if (model.breakCount >= 3)
+            if (model.breakCount >= Define.BREAK_COUNT)
             {
                 string name = collision.collider.gameObject.transform.parent.parent.name;
                 if (model.breakFloorName != name)

@@ -96,7 +96,7 @@ public class Tower : MonoBehaviour
                     // Turns a height into a floorAni index: floor i at -1.8 * i gives (-1.8i -
                     // 0.1) / 1.8 truncating to -i, so the index is i - 2, matching floors added
                     // from i = 2.
-                    int index = -((int)(value / 1.8f) + 2);
+                    int index = -((int)(value / COLUMN_HEIGHT) + 2);
                     if (floorAni[index] != null)
                     {
                         model.breakFloorName = floorAni[index].name;
@@ -118,12 +118,12 @@ public class Tower : MonoBehaviour
                             model.accelerateFloor++;
                             // The boost lasts eight floors; after that the chain is left at 3 so
                             // the next landing still smashes.
-                            if (model.accelerateFloor == 8)
+                            if (model.accelerateFloor == Define.ACCELERATE_FLOOR)
                             {
                                 model.accelerateNotCollider = 1;
                                 model.accelerateFloor = 0;
                                 model.haveAccelerateBuff = false;
-                                model.breakCount = 3;
+                                model.breakCount = Define.BREAK_COUNT;
                             }
                         }
 
@@ -147,7 +147,7 @@ public class Tower : MonoBehaviour
             if (model.ruler.Count > 0)
             {
                 float value = model.ruler.First.Value - 0.1f;
-                int index = -((int)(value / 1.8f) + 2);
+                int index = -((int)(value / COLUMN_HEIGHT) + 2);
                 if (floorAni[index] != null)
                 {
                     model.breakFloorName = floorAni[index].name;
@@ -162,12 +162,12 @@ public class Tower : MonoBehaviour
                         model.floorScore = model.currentLevel * model.accelerateNotCollider;
 
                         model.accelerateFloor++;
-                        if (model.accelerateFloor == 8)
+                        if (model.accelerateFloor == Define.ACCELERATE_FLOOR)
                         {
                             model.accelerateNotCollider = 1;
                             model.accelerateFloor = 0;
                             model.haveAccelerateBuff = false;
-                            model.breakCount = 3;
+                            model.breakCount = Define.BREAK_COUNT;
                         }
                     }
 
