@@ -68,28 +68,28 @@ public class AdManager : SingleInstance<AdManager>
     {
         // A zero count means a fresh cycle, so loading starts early to give the ad time to be
         // ready by the time the interval is reached.
-        if (SingleInstance<AdManager>.Instance.waittingCount == 0)
+        if (this.waittingCount == 0)
         {
-            SingleInstance<AdManager>.Instance.LoadAd();
+            this.LoadAd();
         }
 
-        SingleInstance<AdManager>.Instance.waittingCount++;
+        this.waittingCount++;
 
         if (this.waittingCount < this.adInterval)
         {
             return;
         }
 
-        if (!SingleInstance<AdManager>.Instance.AdIsReady())
+        if (!this.AdIsReady())
         {
-            SingleInstance<AdManager>.Instance.LoadAd();
+            this.LoadAd();
 
             return;
         }
 
         // The count is reset only on an actual show, so the interval is measured between ads that
         // were shown.
-        SingleInstance<AdManager>.Instance.waittingCount = 0;
+        this.waittingCount = 0;
 
         this.javaAdManager = new AndroidJavaObject(AAR);
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

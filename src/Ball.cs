@@ -151,8 +151,7 @@ public class Ball : MonoBehaviour
         // Speed is applied along local z, converted to a world velocity so collisions register
         // while the position is set directly.
         Vector3 endPos = transform.TransformPoint(new Vector3(0,0, currentSpeed.y));
-        Vector3 velocity = endPos - startPos;
-        rigid.velocity = new Vector3(velocity.x, velocity.y, velocity.z);
+        rigid.velocity = endPos - startPos;
 
         trans.localPosition = new Vector3(BALL_X_BOUNDS, currentY, BALL_Z_BOUNDS);
 
@@ -197,10 +196,7 @@ public class Ball : MonoBehaviour
                     {
                         fallingEffect.SetActive(true);
                     }
-                    // diff is overwritten, so the trail scale is always 0.4, 0.5, 0.45 here.
-                    float diff =  (currentSpeed.y - maxSpeedValue) * 20.0f;
-                    diff = 0.3f;
-                    fallingEffect.transform.localScale = new Vector3(0.4f, 0.5f, 0.15f + diff);
+                    fallingEffect.transform.localScale = new Vector3(0.4f, 0.5f, 0.45f);
                 }
             }
             else if (currentSpeed.y < maxSpeedValue)
@@ -378,8 +374,7 @@ public class Ball : MonoBehaviour
         currentSpeed.y = 0.09f;
         transform.gameObject.GetComponent<CapsuleCollider>().enabled = false;
         diedEffect.transform.localPosition = transform.localPosition;
-        ParticleSystem pc = diedEffect.GetComponent<ParticleSystem>();
-        var mainModule = pc.main;
+        var mainModule = diedEffect.main;
         mainModule.startColor = model.dangerColors[model.colorIndex];
         diedEffect.Play();
         gameOver = true;
@@ -399,8 +394,7 @@ public class Ball : MonoBehaviour
         transform.gameObject.GetComponent<Rigidbody>().isKinematic = true;
         diedEffect.transform.localPosition = transform.localPosition;
 
-        ParticleSystem pc = diedEffect.GetComponent<ParticleSystem>();
-        var mainModule = pc.main;
+        var mainModule = diedEffect.main;
         mainModule.startColor = Color.white;
 
         diedEffect.Play();

@@ -130,7 +130,7 @@ public class FloorAnimator : MonoBehaviour
         {
             return;
         }
-        MeshRenderer renderer = trans.GetComponent<MeshRenderer>();
+        MeshRenderer renderer;
         for (int i = 0; i < trans.childCount; i++)
         {
             renderer = trans.GetChild(i).gameObject.GetComponent<MeshRenderer>();
@@ -152,7 +152,7 @@ public class FloorAnimator : MonoBehaviour
                         break;
                 }
             }
-            FindAllMeshRender(trans.GetChild(i).transform);
+            FindAllMeshRender(trans.GetChild(i));
         }
     }
 }

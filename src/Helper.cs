@@ -12,16 +12,12 @@ public class Helper {
 	/// <returns>The streaming assets path.</returns>
 	/// <param name="subUrl">Sub URL.</param>
 	public static string GetStreamAssetsByPlatform(string subUrl) {
-		string resString = string.Empty;
 		// subUrl should begin with "/", as the XML paths do, because it is appended directly.
-		resString = Application.streamingAssetsPath + subUrl;
-		return resString;
+		return Application.streamingAssetsPath + subUrl;
 	}
 
 	public static string GetStreamAssetsByPlatform() {
-		string resString = string.Empty;
-		resString = Application.streamingAssetsPath;
-		return resString;
+		return Application.streamingAssetsPath;
 	}
 
 	/// <summary>

@@ -33,7 +33,7 @@ public class LevelConfig {
 		this.minFloor = Convert.ToInt32(element.GetAttribute("minFloor"));
 		this.maxFloor = Convert.ToInt32 (element.GetAttribute ("maxFloor"));
 		// Only the value 1 means random; any other integer means a fixed level.
-		this.isRandom = Convert.ToInt32 (element.GetAttribute ("isRandom")) == 1 ? true: false;
+		this.isRandom = Convert.ToInt32 (element.GetAttribute ("isRandom")) == 1;
 		this.configId = element.GetAttribute ("configId", string.Empty);
 		// With no default given, a missing modelListId throws instead of becoming empty.
 		this.modelListId = element.GetAttribute ("modelListId");

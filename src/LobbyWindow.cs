@@ -140,7 +140,7 @@ public class LobbyWindow : BaseWindow {
 		curentScore.text = model.sumScore.ToString ();
 		// Float division gives a fill between 0 and 1; for example, 3 of 12 floors gives 0.25. A
 		// levelFloor of 0 yields a non-finite fill.
-		progress.fillAmount = (float)model.falledFloor / (float)model.levelFloor;
+		progress.fillAmount = (float)model.falledFloor / model.levelFloor;
 	}
 
 	void AfterScoreChange() {
@@ -185,7 +185,7 @@ public class LobbyWindow : BaseWindow {
 		completedGo.SetActive (true);
 		bestValue.text = "最佳:"+model.bestScore.ToString();
 		// Percentage rounded to a whole number; for example, 7 of 12 floors gives "58%".
-		completedValue.text = "已完成:" + ((float)model.falledFloor / (float)model.levelFloor * 100).ToString("f0") + "%";
+		completedValue.text = "已完成:" + ((float)model.falledFloor / model.levelFloor * 100).ToString("f0") + "%";
 	}
 
 	Vector3 lastPos = Vector3.zero;

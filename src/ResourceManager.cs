@@ -35,8 +35,7 @@ public class ResourceManager : SingleInstance<ResourceManager> {
         GameObject obj = this.LoadObj(res);
         if (obj != null)
         {
-            GameObject copy = GameObject.Instantiate(obj);
-            return copy;
+            return GameObject.Instantiate(obj);
         }
         return null;
     }

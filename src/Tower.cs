@@ -195,7 +195,6 @@ public class Tower : MonoBehaviour
         }
 
         int productNum = 0;
-        float url = levelConfig.temRate;
         System.Random random = new System.Random();
 
         floors = modelIdList.Count;
@@ -250,7 +249,7 @@ public class Tower : MonoBehaviour
                     {
                         // Values 1 to 99; a floor gets a pickup when the roll is at most temRate.
                         int productRandom = random.Next(1, 100);
-                        if (productRandom <= url)
+                        if (productRandom <= levelConfig.temRate)
                         {
                             productNum++;
                             int dir = random.Next(360);
@@ -310,7 +309,6 @@ public class Tower : MonoBehaviour
         Clear();
 
         int productNum = 0;
-        float url = levelConfig.temRate;
         System.Random random = new System.Random();
 
         floors = random.Next(levelConfig.minFloor, levelConfig.maxFloor + 1);
@@ -377,7 +375,7 @@ public class Tower : MonoBehaviour
                     if (i > 2 && i < floors - 8)
                     {
                         int productRandom = random.Next(1, 100);
-                        if (productRandom <= url)
+                        if (productRandom <= levelConfig.temRate)
                         {
                             productNum++;
                             int dir = random.Next(360);
