@@ -294,7 +294,7 @@ public class Tower : MonoBehaviour
         GameObject bom = NGUITools.AddChild(columns.gameObject, bottom);
         bom.SetActive(true);
         bom.transform.localPosition = new Vector3(0, -((floors + 2) * COLUMN_HEIGHT), 0);
-        bom.transform.localEulerAngles = new Vector3(0, 0, 0);
+        bom.transform.localEulerAngles = Vector3.zero;
 
         MeshRenderer mrb = bom.GetComponent<MeshRenderer>();
         mrb.materials[0].color = model.safeColors[temIndex];
@@ -417,7 +417,7 @@ public class Tower : MonoBehaviour
         GameObject bom = NGUITools.AddChild(columns.gameObject, bottom);
         bom.SetActive(true);
         bom.transform.localPosition = new Vector3(0, -((floors + 2) * COLUMN_HEIGHT), 0);
-        bom.transform.localEulerAngles = new Vector3(0, 0, 0);
+        bom.transform.localEulerAngles = Vector3.zero;
 
         MeshRenderer mrb = bom.GetComponent<MeshRenderer>();
         mrb.materials[0].color = model.safeColors[temIndex];
